@@ -109,14 +109,13 @@ namespace NMCFirmwareUpdateUtility
 
 
                                         inDeviceList.Add(nmcNew);
+                                        devicesImported = true;
                                         logger.AddEvent(Globals._LogStorage.LogUpdate, "Device {0} was successfully imported from the device file.", nmcNew.GetAddress());
                                     }
                                     else
                                         logger.AddEvent(Globals._LogStorage.LogUpdate, "Device {0} failed to import from the device file.", nmcNew.GetAddress());
-                                    // The first entry starts with port 22, but every later entry
-                                    // starts with port 0, so a block without a Port line keeps
-                                    // port 0.
-                                    nmcNew = new NMC(string.Empty, 0, string.Empty, string.Empty, string.Empty);
+                                    // Every entry starts with port 22, the template's default.
+                                    nmcNew = new NMC(string.Empty, 22, string.Empty, string.Empty, string.Empty);
                                 }
                                 else
                                     mustIterate = true;
@@ -135,9 +134,8 @@ namespace NMCFirmwareUpdateUtility
                                 if (!mustIterate)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
-                                // Only an exact, case-sensitive "FTP" selects FTP; any other
-                                // value, including "ftp", selects SCP.
-                                nmcNew.SetProtocol(matchFound.Groups[1].Value.Trim().Equals("FTP") ? Globals._AccessProtocol.AccessProtocolFTP : Globals._AccessProtocol.AccessProtocolSCP);
+                                // "FTP" in any case selects FTP; any other value selects SCP.
+                                nmcNew.SetProtocol(matchFound.Groups[1].Value.Trim().Equals("FTP", StringComparison.OrdinalIgnoreCase) ? Globals._AccessProtocol.AccessProtocolFTP : Globals._AccessProtocol.AccessProtocolSCP);
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Port[\\s]*=[\\s]*([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {
@@ -168,9 +166,7 @@ namespace NMCFirmwareUpdateUtility
                                 if (!mustIterate)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
-                                // The Language value is stored untrimmed, so trailing spaces
-                                // before a comment are kept.
-                                nmcNew.SetLanguage(matchFound.Groups[1].Value);
+                                nmcNew.SetLanguage(matchFound.Groups[1].Value.Trim());
                             }
                         }
                     }
@@ -193,8 +189,6 @@ namespace NMCFirmwareUpdateUtility
                         }
 
                         inDeviceList.Add(nmcNew);
-                        // Only the last entry sets this flag, so entries imported earlier do not
-                        // set it on their own.
                         devicesImported = true;
                         logger.AddEvent(Globals._LogStorage.LogUpdate, "Device {0} was successfully imported from the device file.", nmcNew.GetAddress());
                     }

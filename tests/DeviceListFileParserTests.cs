@@ -48,7 +48,7 @@ namespace NMCFirmwareUpdateUtility
         [Fact]
         public void ImportsEveryDeviceIntoTheListAndLogsEachImport()
         {
-            string sDeviceFilename = WriteDeviceFile("; two devices", "", "[Device]", "Host = nmc-a.local", "Protocol = FTP", "Port = 21", "Username = admin", "Password = s3cret", "Language = English", "", "[Device]", "Host=nmc-b.local", "Port=22", "Username=ops", "Password=pw");
+            string sDeviceFilename = WriteDeviceFile("; two devices", "", "[Device]", "Host = nmc-a.local", "Protocol = ftp", "Port = 21", "Username = admin", "Password = s3cret", "Language = English   ; language pack", "", "[Device]", "Host=nmc-b.local", "Username=ops", "Password=pw");
             List<NMC> masterDeviceList = new List<NMC>();
             DeviceListFileParser parser = new DeviceListFileParser(sDeviceFilename, Globals._DevicePlatform.DeviceNMC2);
             long lLogStart = UpdateLogLength();
@@ -96,8 +96,10 @@ namespace NMCFirmwareUpdateUtility
 
             string sIncomplete = WriteDeviceFile("[Device]", "Host=nmc-bad.local", "Username=ops", "[Device]", "Host=nmc-b.local", "Username=ops", "Password=pw", "[Device]", "Host=nmc-last.local");
             long lLogStart = UpdateLogLength();
-            Assert.Equal(Globals._DeviceFileStatus.DeviceFileParseFailed, new DeviceListFileParser(sIncomplete).Parse(masterDeviceList));
+            DeviceListFileParser parser = new DeviceListFileParser(sIncomplete);
+            Assert.Equal(Globals._DeviceFileStatus.DeviceFileParseFailed, parser.Parse(masterDeviceList));
             Assert.Equal("nmc-b.local", Assert.Single(masterDeviceList).GetAddress());
+            Assert.True(parser.DevicesSuccessfullyImported());
             Assert.EndsWith(" Device nmc-bad.local failed to import from the device file.", UpdateLogLinesSince(lLogStart)[0]);
         }
     }
