@@ -142,10 +142,13 @@ namespace NMCFirmwareUpdateUtility
                                 if (!mustIterate)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
-                                // The captured text is not trimmed, and a value that is not a
-                                // whole number throws FormatException, which is not caught here
-                                // and leaves the method; entries already added stay in the list.
-                                nmcNew.SetPort(Convert.ToInt32(matchFound.Groups[1].Value));
+                                // A value that is not a whole number fails the parse; entries
+                                // already added stay in the list.
+                                int iPort;
+                                if (!int.TryParse(matchFound.Groups[1].Value, out iPort))
+                                    return Globals._DeviceFileStatus.DeviceFileParseFailed;
+
+                                nmcNew.SetPort(iPort);
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Username[\\s]*=[\\s]*([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {

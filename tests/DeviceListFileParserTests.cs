@@ -94,6 +94,10 @@ namespace NMCFirmwareUpdateUtility
             Assert.Equal(Globals._DeviceFileStatus.DeviceFileParseFailed, new DeviceListFileParser(sFieldFirst).Parse(masterDeviceList));
             Assert.Empty(masterDeviceList);
 
+            string sBadPort = WriteDeviceFile("[Device]", "Host=nmc-a.local", "Port=twenty-two", "Username=ops", "Password=pw");
+            Assert.Equal(Globals._DeviceFileStatus.DeviceFileParseFailed, new DeviceListFileParser(sBadPort).Parse(masterDeviceList));
+            Assert.Empty(masterDeviceList);
+
             string sIncomplete = WriteDeviceFile("[Device]", "Host=nmc-bad.local", "Username=ops", "[Device]", "Host=nmc-b.local", "Username=ops", "Password=pw", "[Device]", "Host=nmc-last.local");
             long lLogStart = UpdateLogLength();
             DeviceListFileParser parser = new DeviceListFileParser(sIncomplete);
