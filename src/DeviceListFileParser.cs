@@ -72,7 +72,7 @@ namespace NMCFirmwareUpdateUtility
         {
             string sLine;
             Match matchFound;
-            bool mustIterate = false;
+            bool deviceHeaderFound = false;
             NMC nmcNew = new NMC(string.Empty, 22, string.Empty, string.Empty, string.Empty);
             bool logCreated = false;
             Logger logger = new Logger(null, "update.log", "error.log");
@@ -91,7 +91,7 @@ namespace NMCFirmwareUpdateUtility
                             // header, since the pattern is not anchored.
                             if ((matchFound = Regex.Match(sLine, ".*\\[Device].*", RegexOptions.IgnoreCase)).Success)
                             {
-                                if (mustIterate)
+                                if (deviceHeaderFound)
                                 {
                                     // A pending entry is stored only when address, user name and
                                     // password are all non-empty; protocol, port and language may
@@ -118,20 +118,20 @@ namespace NMCFirmwareUpdateUtility
                                     nmcNew = new NMC(string.Empty, 22, string.Empty, string.Empty, string.Empty);
                                 }
                                 else
-                                    mustIterate = true;
+                                    deviceHeaderFound = true;
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Host[\\s]*=[\\s]*([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {
                                 // A field line before any [Device] header aborts the whole parse
                                 // with nothing added for it.
-                                if (!mustIterate)
+                                if (!deviceHeaderFound)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
                                 nmcNew.SetAddress(matchFound.Groups[1].Value.Trim());
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Protocol[\\s]*=[\\s]*([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {
-                                if (!mustIterate)
+                                if (!deviceHeaderFound)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
                                 // "FTP" in any case selects FTP; any other value selects SCP.
@@ -139,7 +139,7 @@ namespace NMCFirmwareUpdateUtility
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Port[\\s]*=[\\s]*([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {
-                                if (!mustIterate)
+                                if (!deviceHeaderFound)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
                                 // A value that is not a whole number fails the parse; entries
@@ -152,21 +152,21 @@ namespace NMCFirmwareUpdateUtility
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Username[\\s]*=[\\s]*([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {
-                                if (!mustIterate)
+                                if (!deviceHeaderFound)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
                                 nmcNew.SetUserName(matchFound.Groups[1].Value.Trim());
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Password[\\s]*=[\\s]?([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {
-                                if (!mustIterate)
+                                if (!deviceHeaderFound)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
                                 nmcNew.SetUserPassword(matchFound.Groups[1].Value.Trim());
                             }
                             else if ((matchFound = Regex.Match(sLine, ".*Language[\\s]*=[\\s]?([^;]+)", RegexOptions.IgnoreCase)).Success)
                             {
-                                if (!mustIterate)
+                                if (!deviceHeaderFound)
                                     return Globals._DeviceFileStatus.DeviceFileParseFailed;
 
                                 nmcNew.SetLanguage(matchFound.Groups[1].Value.Trim());
@@ -177,7 +177,7 @@ namespace NMCFirmwareUpdateUtility
                     // A file with no [Device] header, such as the generated template whose lines
                     // are all commented out, is reported as not found, although no template is
                     // written in this case.
-                    if (!mustIterate)
+                    if (!deviceHeaderFound)
                         return Globals._DeviceFileStatus.DeviceFileNotFound;
 
                     // The last entry has no following header to close it, so it is checked here;
