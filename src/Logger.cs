@@ -38,7 +38,7 @@ namespace NMCFirmwareUpdateUtility
         // ----------------------------------------------------------------------
         public void AddEvent(Globals._LogStorage eStorage, string sFormat, params object[] args)
         {
-            string sEvent = System.DateTime.Now + " " + string.Format(sFormat, args);
+            string sEvent = DateTime.Now + " " + string.Format(sFormat, args);
 
             File.AppendAllText(eStorage == Globals._LogStorage.LogError ? errorLogFilename : updateLogFilename, sEvent + Environment.NewLine);
 
