@@ -222,9 +222,7 @@ namespace NMCFirmwareUpdateUtility
         {
             StreamWriter fileDevice = new StreamWriter(deviceListFilename);
 
-            // The heading number comes from the field, while the Language line below depends on
-            // the parameter; both hold the same value where this method is called.
-            fileDevice.WriteLine("; Firmware Update Device File for Network Management Card " + (devicePlatform == Globals._DevicePlatform.DeviceNMC2 ? "2" : "3") + " Devices");
+            fileDevice.WriteLine("; Firmware Update Device File for Network Management Card " + (eDevicePlatform == Globals._DevicePlatform.DeviceNMC2 ? "2" : "3") + " Devices");
             fileDevice.WriteLine("; Auto-generated on: " + DateTime.Now);
             fileDevice.WriteLine("");
             fileDevice.WriteLine(";[Device]");
